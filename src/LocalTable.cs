@@ -96,12 +96,12 @@ namespace Galdetec.ListGraphic
                 , RegexOptions.Compiled | RegexOptions.Singleline
             );
 
-            // Like the pattern above, but a name .. may come before the literal, and .. plus one
-            // more non-space character may follow it.
+            // Like the pattern above, but a name .. may come before the literal, and .. plus a
+            // name may follow it.
             Regex regexScriptPlus =
             new Regex(
                 //_syudan_stay_1 = "製造所名：" .. _syudan_name_1 　-- 構内貼紙
-                @"^\s*(local)?\s*([^~=\s]*)\s*(=|~=)\s*((?:[^\s]+\s*\.\.\s*)?"".*""\s*(?:\.\.\s*[^\s])?)(?:[-][-](.*))?\s*"
+                @"^\s*(local)?\s*([^~=\s]*)\s*(=|~=)\s*((?:[^\s]+\s*\.\.\s*)?"".*""\s*(?:\.\.\s*[^\s]+)?)\s*(?:[-][-](.*))?\s*"
                 , RegexOptions.Compiled | RegexOptions.Singleline
             );
 
