@@ -35,9 +35,9 @@ namespace Galdetec.ListGraphic
                     sb.Length = 0;
 
                     chCurrent = source[i];
-                    // A comma where a cell would start is an empty cell: it is consumed and the
+                    // A delimiter where a cell would start is an empty cell: it is consumed and the
                     // empty buffer is added below. Example: a,,b gives a, empty, b.
-                    if (',' == chCurrent)
+                    if (chDelimiter == chCurrent)
                     {
                         i++;
                     }

@@ -105,6 +105,7 @@ namespace Galdetec.ListGraphic
                         else
                         {
                             token.Append(charWork);
+                            wsUp = false;
                             beforeChar = charWork;
                             cuttingLen++;
                             break;

@@ -159,8 +159,9 @@ namespace Galdetec.ListGraphic
             StringBuilder buildWhere = new StringBuilder();
             // There is no name filter and only start lines are compared. Any line after a
             // definition, up to the next definition, resolves to it.
+            // [ ] * % are put in brackets, so like compares the whole path.
             buildWhere.Append("Program like '");
-            buildWhere.Append((program1 ?? "").Replace("'", "''"));
+            buildWhere.Append(Regex.Replace((program1 ?? "").Replace("'", "''"), @"[\[\]\*%]", "[$0]"));
             buildWhere.Append("' and ");
             // Strictly before, so a definition on the asked line itself is not returned.
             buildWhere.Append("Line<");

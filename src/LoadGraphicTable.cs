@@ -290,7 +290,7 @@ namespace Galdetec.ListGraphic
             buildPath.AppendLine(@"<html>
 <head>
     <title>レポート：　グラフィック</title>
-<head>
+</head>
 <body>");
 
             // no counts only the rows that are shown, so the numbers in the HTML have no gaps.

@@ -108,9 +108,12 @@ namespace Galdetec.ListGraphic
             int lineCount = 1;
             foreach (string lineLine in lines)
             {
-                // Both patterns run on every line. A plain assignment matches both and is added
-                // twice, once per pattern.
-                ScanFileLineA(file, lineCount, regexScript, lineLine);
+                // Every line the first pattern matches, the second matches too, so such a line is
+                // added once, by the second pattern, which also keeps the .. parts.
+                if (!regexScriptPlus.IsMatch(lineLine))
+                {
+                    ScanFileLineA(file, lineCount, regexScript, lineLine);
+                }
                 ScanFileLineA(file, lineCount, regexScriptPlus, lineLine);
                 lineCount++;
             }
@@ -203,13 +206,13 @@ namespace Galdetec.ListGraphic
             DataRow returnRow = null;
 
             StringBuilder buildWhere = new StringBuilder();
-            // Single quotes are doubled for the filter syntax. like has no wildcard here, so it
-            // compares whole values, but a * or % in a value still acts as one.
+            // Single quotes are doubled for the filter syntax, and [ ] * % are put in brackets, so
+            // like compares whole values.
             buildWhere.Append("Program like '");
-            buildWhere.Append((program1 ?? "").Replace("'", "''"));
+            buildWhere.Append(Regex.Replace((program1 ?? "").Replace("'", "''"), @"[\[\]\*%]", "[$0]"));
             buildWhere.Append("' and ");
             buildWhere.Append("Name like '");
-            buildWhere.Append((name2 ?? "").Replace("'", "''"));
+            buildWhere.Append(Regex.Replace((name2 ?? "").Replace("'", "''"), @"[\[\]\*%]", "[$0]"));
             buildWhere.Append("' and ");
             // Strictly before the line of use, so an assignment on the same line is not found.
             buildWhere.Append("Line<");

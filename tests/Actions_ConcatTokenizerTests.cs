@@ -22,6 +22,7 @@ namespace Galdetec.ListGraphic.Tests
             Actions_AppendMarker.AppendMarker("key .. \"x\"", out dst, "test1.lua", 7);
 
             Assert.Equal("{\"test1.lua*7\"}key .. \"x\"", dst);
+            Assert.Equal("{\"test1.lua*7\"}ab {\"test1.lua*7\"}cd", Actions_Variablename.Marking("ab cd", "test1.lua", 7));
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace Galdetec.ListGraphic.Tests
     {
         private static string ScanSample()
         {
-            string directoryPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string directoryPath = Path.Combine(Path.GetTempPath(), "[" + Path.GetRandomFileName() + "]");
             Directory.CreateDirectory(Path.Combine(directoryPath, "sub"));
             File.WriteAllLines(Path.Combine(directoryPath, "test1.lua"), new[] {
                 "local key = \"choco\"",
@@ -18,6 +18,8 @@ namespace Galdetec.ListGraphic.Tests
                 "base_1 = loadGraphic(\"graphics/tent.png\") -- テント",
                 "item_table[key] = loadGraphic(pic)",
                 "miss = loadGraphic(nothere)",
+                "pics[1] = \"graphics/p1.png\"",
+                "one = loadGraphic(pics[1])",
             });
             File.WriteAllLines(Path.Combine(directoryPath, "sub", "f.lua"), new[] {
                 "function draw(g, x)",
@@ -51,7 +53,7 @@ namespace Galdetec.ListGraphic.Tests
 
             // No,Program,Line,Name_Original,Name,Graphic,Comment,ErrorMessage,InFunction1,Params1,Program2,Line2,Args2,Comment2,Delete
             List<List<string>> rows = ReadCsv(Actions_File.Path_ReportLoadgraphicCsv);
-            Assert.Equal(6, rows.Count);
+            Assert.Equal(7, rows.Count);
 
             List<string> tent = rows.Single(r => test1 == r[1] && "3" == r[2]);
             Assert.Equal("\"graphics/tent.png\"", tent[5]);
@@ -64,6 +66,7 @@ namespace Galdetec.ListGraphic.Tests
             List<string> miss = rows.Single(r => test1 == r[1] && "5" == r[2]);
             Assert.Equal("nothere", miss[5]);
             Assert.StartsWith("Error(Name)", miss[7]);
+            Assert.Equal("\"graphics/p1.png\"", rows.Single(r => test1 == r[1] && "7" == r[2])[5]);
 
             List<string> own = rows.Single(r => f == r[1] && "0" == r[11]);
             Assert.Equal("True", own[14]);
