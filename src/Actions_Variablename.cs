@@ -43,10 +43,6 @@ namespace Galdetec.ListGraphic
 
                 bool comment = false;
                 int cuttingLen;
-                char charWork;
-                string returnText_1;
-                string returnText_2;
-                string returnText_3;
 
                 // Each pass copies whitespace and quoted text straight to the output. It stops
                 // after moving one non-space character into token, then cuts off what it consumed.
@@ -56,22 +52,21 @@ namespace Galdetec.ListGraphic
                     cuttingLen = 0;
                     foreach (char ch in textWork)
                     {
-                        charWork = ch;
                         if (comment)
                         {
                             // 行コメント内
-                            buildPath.Append(charWork);
+                            buildPath.Append(ch);
 
                             // A quote preceded by a backslash does not end the quoted text. Text
                             // inside quotes is copied without marks.
-                            if ('"' == charWork
+                            if ('"' == ch
                                 && '\\' != beforeChar
                                 )
                             {
                                 comment = false;
                             }
                         }
-                        else if ('"' == charWork
+                        else if ('"' == ch
                             && '\\' != beforeChar
                             )
                         {
@@ -83,35 +78,33 @@ namespace Galdetec.ListGraphic
                             if (! wsUp)
                             {
                                 // あと処理
-                                returnText_1 = Marking_EndToken(token.ToString(), file, lineCount);
-                                buildPath.Append(returnText_1);
+                                buildPath.Append(Marking_EndToken(token.ToString(), file, lineCount));
                                 token.Clear();
                             }
 
-                            buildPath.Append(charWork);
+                            buildPath.Append(ch);
                         }
-                        else if (Char.IsWhiteSpace(charWork))
+                        else if (Char.IsWhiteSpace(ch))
                         {
                             if (! wsUp)
                             {
                                 // あと処理
-                                returnText_2 = Marking_EndToken(token.ToString(), file, lineCount);
-                                buildPath.Append(returnText_2);
+                                buildPath.Append(Marking_EndToken(token.ToString(), file, lineCount));
                                 token.Clear();
                             }
 
-                            buildPath.Append(charWork);
+                            buildPath.Append(ch);
                         }
                         else
                         {
-                            token.Append(charWork);
+                            token.Append(ch);
                             wsUp = false;
-                            beforeChar = charWork;
+                            beforeChar = ch;
                             cuttingLen++;
                             break;
                         }
                         wsUp = false;
-                        beforeChar = charWork;
+                        beforeChar = ch;
                         cuttingLen++;
                     }
                     textWork = textWork.Substring(cuttingLen, textWork.Length - cuttingLen);
@@ -121,8 +114,7 @@ namespace Galdetec.ListGraphic
                 if (0 < token.Length)
                 {
                     // あと処理
-                    returnText_3 = Marking_EndToken(token.ToString(), file, lineCount);
-                    buildPath.Append(returnText_3);
+                    buildPath.Append(Marking_EndToken(token.ToString(), file, lineCount));
                     token.Clear();
                 }
             }
