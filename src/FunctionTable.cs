@@ -84,16 +84,16 @@ namespace Galdetec.ListGraphic
         {
             // Not anchored: function anywhere in the line matches, including in comments, strings
             // or longer words. The name may be empty for function (a). Params run to the first ).
-            Regex regexABC = new Regex(
+            Regex regexFunction = new Regex(
                 @"\s*function\s*([^\s\(]*)\s*\(\s*([^\)]*)\)\s*"
                 , RegexOptions.Compiled | RegexOptions.Singleline
             );
 
             // Line numbers start at 1 and count every line, matched or not.
             int lineCount = 1;
-            foreach (string lineLine in lines)
+            foreach (string line in lines)
             {
-                Match match = regexABC.Match(lineLine);
+                Match match = regexFunction.Match(line);
                 if (match.Success)
                 {
                     // 登録

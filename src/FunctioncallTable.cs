@@ -86,7 +86,7 @@ namespace Galdetec.ListGraphic
             // Any word directly before ( counts, so definitions, loadGraphic calls and if ( lines
             // are recorded too. The name may be empty. Only the first call on a line is taken, and
             // its Args run to the first ).
-            Regex regexABC =
+            Regex regexFunctioncall =
             new Regex(
                 @"\s*([^\s\(]*)\s*\(\s*([^\)]*)\)[^-]*(?:[-][-](.*))?\s*"
                 , RegexOptions.Compiled | RegexOptions.Singleline
@@ -94,9 +94,9 @@ namespace Galdetec.ListGraphic
 
             // Line numbers start at 1 and count every line, matched or not.
             int lineCount = 1;
-            foreach (string lineLine in lines)
+            foreach (string line in lines)
             {
-                Match match = regexABC.Match(lineLine);
+                Match match = regexFunctioncall.Match(line);
                 if (match.Success)
                 {
                     // 登録

@@ -152,16 +152,16 @@ namespace Galdetec.ListGraphic
             // match and their name starts with --. Name is the text before the = ahead of
             // loadGraphic. Graphic runs up to the last ) and keeps its quotes. The comment is
             // caught only when no - stands between ) and --.
-            Regex regexABC = new Regex(
+            Regex regexLoadGraphic = new Regex(
                 @"\s*(.*)\s*=\s*loadGraphic\s*\(\s*(.*)\)[^-]*(?:--(.*))?\s*"
                 , RegexOptions.Compiled | RegexOptions.Singleline
             );
 
             // Line numbers start at 1 and count every line, matched or not.
             int lineCount = 1;
-            foreach (string lineLine in lines)
+            foreach (string line in lines)
             {
-                Match match = regexABC.Match(lineLine);
+                Match match = regexLoadGraphic.Match(line);
                 if (match.Success)
                 {
                     // 登録

@@ -106,15 +106,15 @@ namespace Galdetec.ListGraphic
             );
 
             int lineCount = 1;
-            foreach (string lineLine in lines)
+            foreach (string line in lines)
             {
                 // Every line the first pattern matches, the second matches too, so such a line is
                 // added once, by the second pattern, which also keeps the .. parts.
-                if (!regexScriptPlus.IsMatch(lineLine))
+                if (!regexScriptPlus.IsMatch(line))
                 {
-                    ScanFileLineA(file, lineCount, regexScript, lineLine);
+                    ScanFileLineA(file, lineCount, regexScript, line);
                 }
-                ScanFileLineA(file, lineCount, regexScriptPlus, lineLine);
+                ScanFileLineA(file, lineCount, regexScriptPlus, line);
                 lineCount++;
             }
         }
