@@ -31,15 +31,15 @@ public abstract class Actions_MarkerExpander {
 
                 // マーカーを生成する
                 string filePath = "";
-                int lineNun = 0;
+                int lineNum = 0;
                 var sb0 = new StringBuilder ();
 
                 foreach (var part in matTmp) {
                     sb0.Append (part);
                 }
 
-                var marker = Actions_Variablename.Demarking (sb0.ToString (), out filePath, out lineNun);
-                DataRow result = localTable.FindLocalDecralation (filePath, marker, lineNun);
+                var name = Actions_Variablename.Demarking (sb0.ToString (), out filePath, out lineNum);
+                DataRow result = localTable.FindLocalDecralation (filePath, name, lineNum);
 
                 if (null != result) {
                     // 見付かったら置換する

@@ -380,17 +380,17 @@ namespace Galdetec.ListGraphic
 
             // ソートしてから・・・
 
-            DataRow[] Table2_Rows = Table.Select(null,"Program,Line,Program2,Line2");
+            DataRow[] sortedRows = Table.Select(null,"Program,Line,Program2,Line2");
 
             // The table has no primary key, so Merge appends every row of table2 and keeps
             // duplicates. Clone copies only the columns, and ImportRow in sorted order leaves Rows
             // sorted by Program, Line, Program2, Line2. table2 is not changed.
-            DataTable Table3 = Table.Clone();
-            foreach (DataRow row in Table2_Rows)
+            DataTable sortedTable = Table.Clone();
+            foreach (DataRow row in sortedRows)
             {
-                Table3.ImportRow(row);
+                sortedTable.ImportRow(row);
             }
-            Table = Table3;
+            Table = sortedTable;
         }
     }
 }
